@@ -220,6 +220,12 @@ namespace Replic.COMP
 			{}
         }
 
+        public static System.Data.DataTable LerConexoes()
+        {
+            // The listed stores, each with the OLE DB connection string of its database.
+            return ExeculteReader("SELECT LOJA,CONEXAO FROM Historico..CONEXOES");
+        }
+
         public static void SetarQtdComandos()
 		{
 			try

@@ -43,6 +43,7 @@ namespace Replic.COMP
                 Url = StringConex;
                 cnn.Url = StringConex;
                 trd =new Thread(AnalisaListaComandos);
+                trd.IsBackground = true;
                 trd.Start();
             }
             catch (Exception b)
