@@ -4,7 +4,6 @@
 #                    and the web-service stand-in (stubs/WsServidor.cs)
 set -e
 cd "$(dirname "$0")"
-RAIZ=$PWD
 export MONO_IOMAP=all
 
 Faltam=""
