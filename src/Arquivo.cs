@@ -6,8 +6,8 @@ using Replic.COMP.Estruturas;
 namespace Replic.COMP
 {
     /// <summary>
-    /// Static access to the COMANDOS table in Historico. The UI timer and Servidor's worker thread
-    /// both use the single cnn and Cmd.
+    /// Static access to the COMANDOS table in Historico. The UI timer and the worker threads all
+    /// use the single cnn and Cmd, one call at a time under Trava.
     /// </summary>
     static public class Arquivo
     {
@@ -16,6 +16,7 @@ namespace Replic.COMP
         private static System.Data.OleDb.OleDbCommand Cmd;
         private static int Cont;
         private static System.Threading.Thread trd;
+        private static readonly object Trava = new object();
 
         static string StrConexao;
 
@@ -66,33 +67,42 @@ namespace Replic.COMP
 
         private static void ExeculteNoQuery(string Sql, params object[] Parametros)
         {
-            Conectar();
-            Cmd = new System.Data.OleDb.OleDbCommand(Sql, cnn);
-            foreach (object Parametro in Parametros)
+            lock (Trava)
             {
-                // Values bind positionally to "?" in array order, and null is sent as an empty
-                // string.
-                Cmd.Parameters.AddWithValue("?", Parametro ?? "");
+                Conectar();
+                Cmd = new System.Data.OleDb.OleDbCommand(Sql, cnn);
+                foreach (object Parametro in Parametros)
+                {
+                    // Values bind positionally to "?" in array order, and null is sent as an empty
+                    // string.
+                    Cmd.Parameters.AddWithValue("?", Parametro ?? "");
+                }
+                Cmd.ExecuteNonQuery();
             }
-            Cmd.ExecuteNonQuery();
         }
 
         private static System.Data.DataTable ExeculteReader(string Sql)
         {
-            Conectar();
-            System.Data.DataTable dt = new System.Data.DataTable();
-            Cmd = new System.Data.OleDb.OleDbCommand(Sql, cnn);
-            // CloseConnection closes the shared cnn after every read, and the next call reopens it
-            // through Conectar.
-            dt.Load(Cmd.ExecuteReader(System.Data.CommandBehavior.CloseConnection));
-            return dt;
+            lock (Trava)
+            {
+                Conectar();
+                System.Data.DataTable dt = new System.Data.DataTable();
+                Cmd = new System.Data.OleDb.OleDbCommand(Sql, cnn);
+                // CloseConnection closes the shared cnn after every read, and the next call reopens
+                // it through Conectar.
+                dt.Load(Cmd.ExecuteReader(System.Data.CommandBehavior.CloseConnection));
+                return dt;
+            }
         }
 
         private static object ExeculteScalar(string Sql)
         {
-            Conectar();
-            Cmd = new System.Data.OleDb.OleDbCommand(Sql, cnn);
-            return Cmd.ExecuteScalar();
+            lock (Trava)
+            {
+                Conectar();
+                Cmd = new System.Data.OleDb.OleDbCommand(Sql, cnn);
+                return Cmd.ExecuteScalar();
+            }
         }
         #endregion
 
@@ -116,7 +126,10 @@ namespace Replic.COMP
 					Comando.guid);
 			}
 			catch (Exception)
-			{}
+			{
+				// Not stored, so no guid.
+				Comando.guid = null;
+			}
 
 
 		}
@@ -125,17 +138,20 @@ namespace Replic.COMP
 		{
 			try
 			{
-				try
+				while (true)
 				{
-					// Deletes by store and guid. On failure it retries every 500 ms until the
-					// delete succeeds, blocking the caller meanwhile.
-					ExeculteNoQuery("DELETE FROM Historico..COMANDOS WHERE Loja=" + LojaConexao + " AND guid =?",
-						Comando.guid);
-				}
-				catch
-				{
-					System.Threading.Thread.Sleep(500);
-					Remover(LojaConexao, Comando);
+					try
+					{
+						// Deletes by store and guid. On failure it retries every 500 ms until the
+						// delete succeeds, blocking the caller meanwhile.
+						ExeculteNoQuery("DELETE FROM Historico..COMANDOS WHERE Loja=" + LojaConexao + " AND guid =?",
+							Comando.guid);
+						return;
+					}
+					catch
+					{
+						System.Threading.Thread.Sleep(500);
+					}
 				}
 			}
 			catch (Exception)
@@ -176,7 +192,7 @@ namespace Replic.COMP
 						try
 						{
                             Comando = new structComando();
-							Comando.IdxConex = Convert.ToByte(dt.Rows[i].ItemArray.GetValue(0));
+							Comando.IdxConex = Convert.ToInt32(dt.Rows[i].ItemArray.GetValue(0));
 							Comando.Index = Convert.ToInt32(dt.Rows[i].ItemArray.GetValue(1));
 							Comando.SqlComando = Criptografia.DecryptPassword(Convert.ToString(dt.Rows[i].ItemArray.GetValue(2)));
 							Comando.guid = Convert.ToString(dt.Rows[i].ItemArray.GetValue(3));
@@ -196,7 +212,7 @@ namespace Replic.COMP
                             Comando = new structComando();
 							Comando.IdxConex = Convert.ToInt32(dt.Rows[i].ItemArray.GetValue(0));
 							Comando.Index = Convert.ToInt32(dt.Rows[i].ItemArray.GetValue(1));
-							Comando.SqlComando =Convert.ToString(dt.Rows[i].ItemArray.GetValue(2));
+							Comando.SqlComando =Criptografia.DecryptPassword(Convert.ToString(dt.Rows[i].ItemArray.GetValue(2)));
 							Comando.guid = Convert.ToString(dt.Rows[i].ItemArray.GetValue(3));
 							ListaControle.Serv.Add(Comando);
 						}
@@ -248,19 +264,24 @@ namespace Replic.COMP
 
         public static void IniciarAtu()
 		{
-            // Two counts taken 2 s apart. 120 then 115 means the queue is draining, so no reload.
-            // 115 then 115 reloads. 0 never reloads.
-            int xd = Convert.ToInt32(ExeculteScalar("SELECT Count(*) FROM Historico..COMANDOS "
-				));
+			try
+			{
+                // Two counts taken 2 s apart. 120 then 115 means the queue is draining, so no reload.
+                // 115 then 115 reloads. 0 never reloads.
+                int xd = Convert.ToInt32(ExeculteScalar("SELECT Count(*) FROM Historico..COMANDOS "
+					));
 
-			System.Threading.Thread.Sleep(2000);
-            int ed = Convert.ToInt32(ExeculteScalar("SELECT Count(*) FROM Historico..COMANDOS "
-				));
+				System.Threading.Thread.Sleep(2000);
+                int ed = Convert.ToInt32(ExeculteScalar("SELECT Count(*) FROM Historico..COMANDOS "
+					));
 
-			if(xd>ed){return;}
-			if(ed==0){return;}
+				if(xd>ed){return;}
+				if(ed==0){return;}
 
 				Iniciar();
+			}
+			catch (Exception)
+			{}
         }
 
         private static void DistribuirComando(List<structComando> Comands)

@@ -113,7 +113,7 @@ namespace Replic.COMP
                 {
                     Open();
                 }
-                comand = new OleDbCommand(Comando, cnn);
+                comand = new OleDbCommand(Comando, cnn, transacao);
                 comand.ExecuteNonQuery();
                 return true;
             }

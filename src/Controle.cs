@@ -45,10 +45,13 @@ namespace Replic.COMP
         {
             try
             {
-                // Deduplicates on guid and IdxConex, as Servidor does.
-                if (Comandos.FindIndex(i => i.guid == SCM.guid & i.IdxConex == SCM.IdxConex) < 0)
+                // Deduplicates on guid and IdxConex, and locks the list, as Servidor does.
+                lock (Comandos)
                 {
-                    Comandos.Add(SCM);
+                    if (Comandos.FindIndex(i => i.guid == SCM.guid & i.IdxConex == SCM.IdxConex) < 0)
+                    {
+                        Comandos.Add(SCM);
+                    }
                 }
             }
             catch (Exception) { }
@@ -64,10 +67,10 @@ namespace Replic.COMP
                     // Only the head is tried, and it is removed only once applied.
                     while (Comandos.Count > 0)
                     {
-                        Comando = Comandos[0];
+                        lock (Comandos) { Comando = Comandos[0]; }
                         if (cnn.Execulte(Comando.SqlComando))
                         {
-                            Comandos.RemoveAt(0);
+                            lock (Comandos) { Comandos.RemoveAt(0); }
                             Arquivo.Remover(LojaConexao, Comando);
                         }
                         else

@@ -90,10 +90,13 @@ namespace Replic.COMP
             try
             {
                 // Deduplicates on guid and IdxConex. Iniciar reloads the same rows on every pass
-                // until they are deleted.
-                if (Comandos.FindIndex(i => i.guid == strcomand.guid & i.IdxConex == strcomand.IdxConex) < 0)
+                // until they are deleted. The list is locked, as the worker thread removes from it.
+                lock (Comandos)
                 {
-                    Comandos.Add(strcomand);
+                    if (Comandos.FindIndex(i => i.guid == strcomand.guid & i.IdxConex == strcomand.IdxConex) < 0)
+                    {
+                        Comandos.Add(strcomand);
+                    }
                 }
             }
             catch (Exception) { }
@@ -103,8 +106,11 @@ namespace Replic.COMP
         {
             try
             {
-                strcomand.Index = Comandos.Count + 1;
-                Comandos.Add(strcomand);
+                lock (Comandos)
+                {
+                    strcomand.Index = Comandos.Count + 1;
+                    Comandos.Add(strcomand);
+                }
                 LimparComando();
             }
             catch (Exception b)
@@ -126,14 +132,15 @@ namespace Replic.COMP
                     // order is kept and a failing command holds back everything behind it.
                     while (Comandos.Count > 0)
                     {
-                        Comando = Comandos[0];
+                        lock (Comandos) { Comando = Comandos[0]; }
                         ok = Execulte(Comando.SqlComando);
                         if (ok)
                         {
-                            Comandos.RemoveAt(0);
+                            lock (Comandos) { Comandos.RemoveAt(0); }
                             // The row is deleted from the history table under store -1 only after
                             // the web service accepts it.
                             Arquivo.Remover(-1, Comando);
+                            Cont++;
                         }
                         else
                         {

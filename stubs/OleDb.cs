@@ -59,6 +59,15 @@ namespace System.Data.OleDb
             this.Connection = Connection;
         }
 
+        // As in OLE DB, a transaction that has ended is ignored.
+        public OleDbCommand(string CommandText, OleDbConnection Connection, OleDbTransaction Transaction) : this(CommandText, Connection)
+        {
+            if (Transaction != null && Transaction.Real.Connection != null)
+            {
+                this.Transaction = Transaction;
+            }
+        }
+
         public OleDbConnection Connection
         {
             set { Real.Connection = value.Real; }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Replic.COMP;
 using Replic.COMP.Estruturas;
 using Xunit;
@@ -48,13 +49,13 @@ namespace Replic.COMP.Tests
         }
 
         [Fact]
-        public void ServidorEnviaComandoComLojaDaConfigEApagaLinha()
+        public void ServidorEnviaComandoDecifradoComLojaDaConfigEApagaLinha()
         {
-            structComando Comando = Inserir(-1, "UPDATE PRECOS SET VALOR = 2");
-            string Guardado = (string)Sql("SELECT COMANDO FROM COMANDOS WHERE GUID = ?", Comando.guid).Single();
+            string Texto = "UPDATE PRECOS SET VALOR = " + DateTime.Now.Ticks;
+            Inserir(-1, Texto);
             Arquivo.Iniciar();
             Esperar(() => Pendentes(-1) == 0);
-            Assert.Contains("7\t" + Guardado, File.ReadAllLines("ws.txt"));
+            Assert.Contains("7\t" + Texto, File.ReadAllLines("ws.txt"));
         }
 
         [Fact]
@@ -74,6 +75,36 @@ namespace Replic.COMP.Tests
             Arquivo.Inserir(8, ref Repetido);
             Assert.Equal(Primeiro, Repetido);
             Assert.Equal(2, Pendentes(8));
+        }
+
+        [Fact]
+        public void InserirDeVariasThreadsGuardaTodos()
+        {
+            Thread[] Threads = Enumerable.Range(0, 4).Select(t => new Thread(() =>
+            {
+                for (int i = 0; i < 25; i++)
+                {
+                    Inserir(8, "DO " + i);
+                }
+            })).ToArray();
+            Array.ForEach(Threads, t => t.Start());
+            Array.ForEach(Threads, t => t.Join());
+            Assert.Equal(100, Pendentes(8));
+        }
+
+        [Fact]
+        public void BancoForaDoArNaoGuardaNemDerrubaRecarga()
+        {
+            Sql("RENAME TABLE COMANDOS TO COMANDOS_FORA");
+            try
+            {
+                Assert.True(string.IsNullOrEmpty(Inserir(8, "DO 1").guid));
+                Arquivo.IniciarAtu();
+            }
+            finally
+            {
+                Sql("RENAME TABLE COMANDOS_FORA TO COMANDOS");
+            }
         }
 
         [Fact]
@@ -103,12 +134,12 @@ namespace Replic.COMP.Tests
         public void IniciarApagaLojasNaoListadasEGuardaServidor()
         {
             Inserir(9, "DO 1");
-            structComando Comando = Inserir(-1, "DO 2");
-            string Guardado = (string)Sql("SELECT COMANDO FROM COMANDOS WHERE GUID = ?", Comando.guid).Single();
+            string Texto = "DO " + DateTime.Now.Ticks;
+            Inserir(-1, Texto);
             Arquivo.Iniciar();
             Assert.Equal(0, Pendentes(9));
             // Store -1's row stays until the web service has it.
-            Assert.True(Pendentes(-1) == 1 || File.ReadAllText("ws.txt").Contains(Guardado));
+            Assert.True(Pendentes(-1) == 1 || File.ReadAllText("ws.txt").Contains(Texto));
         }
 
         [Fact]
@@ -132,6 +163,21 @@ namespace Replic.COMP.Tests
             Assert.True(Loja.Execulte("INSERT INTO CHAVE VALUES (1, 'a')"));
             Assert.True(Loja.Execulte("INSERT INTO CHAVE VALUES (1, 'b')"));
             Assert.False(Loja.Execulte("INSERT INTO CHAVE VALUES (2, 'a')"));
+        }
+
+        [Fact]
+        public void ExeculteRodaDentroDaTransacao()
+        {
+            Conexao Loja = new Conexao(StringLoja("Loja2"));
+            Assert.True(Loja.Execulte("CREATE TABLE TRANSACAO (ID int)"));
+            Loja.BeginTrans();
+            Assert.True(Loja.Execulte("INSERT INTO TRANSACAO VALUES (1)"));
+            Loja.RoolBackTrans();
+            Loja.BeginTrans();
+            Assert.True(Loja.Execulte("INSERT INTO TRANSACAO VALUES (2)"));
+            Loja.CommitTrans();
+            Assert.True(Loja.Execulte("INSERT INTO TRANSACAO VALUES (3)"));
+            Assert.Equal(new object[] { 2, 3 }, Sql("SELECT ID FROM Loja2.TRANSACAO ORDER BY ID"));
         }
     }
 }
