@@ -268,15 +268,15 @@ namespace Replic.COMP
 			{
                 // Two counts taken 2 s apart. 120 then 115 means the queue is draining, so no reload.
                 // 115 then 115 reloads. 0 never reloads.
-                int xd = Convert.ToInt32(ExeculteScalar("SELECT Count(*) FROM Historico..COMANDOS "
+                int QtdAntes = Convert.ToInt32(ExeculteScalar("SELECT Count(*) FROM Historico..COMANDOS "
 					));
 
 				System.Threading.Thread.Sleep(2000);
-                int ed = Convert.ToInt32(ExeculteScalar("SELECT Count(*) FROM Historico..COMANDOS "
+                int QtdDepois = Convert.ToInt32(ExeculteScalar("SELECT Count(*) FROM Historico..COMANDOS "
 					));
 
-				if(xd>ed){return;}
-				if(ed==0){return;}
+				if(QtdAntes>QtdDepois){return;}
+				if(QtdDepois==0){return;}
 
 				Iniciar();
 			}
@@ -344,8 +344,8 @@ namespace Replic.COMP
             // Catalog=Historico;S=y".
             if (SitePbmConexao.ToUpper().Contains("INITIAL CATA"))
             {
-                string[] gh = SitePbmConexao.Split(';');
-                foreach (var item in gh)
+                string[] Partes = SitePbmConexao.Split(';');
+                foreach (var item in Partes)
                 {
                     if (item.ToLower().Contains("initial cat"))
                     {
