@@ -175,7 +175,6 @@ namespace Replic.COMP
                     }
 				}
 
-				System.Collections.Generic.List<structComando> L = new System.Collections.Generic.List<structComando>();
 				structComando Comando = new structComando();
 				string Cons = "";
 				foreach (System.Collections.Generic.KeyValuePair<int, Controle> keyVale in ListaControle.ControleConex)

@@ -121,7 +121,6 @@ namespace Replic.COMP
         private void AnalisaListaComandos()
         {
             bool ok;
-            int Erro = 0;
             int Cont = 0;
             structComando Comando=new structComando();
             while (true)
@@ -169,7 +168,6 @@ namespace Replic.COMP
         //----------------------------------------------------------------------------
         void Persistir()
         {
-            int Cont = 0;
             int Tempo = 2000;
             StatusConexao = 0;
             try
